@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Item : ThingsGolemCaresAbout
+{
+    public AudioClip pickUpSound;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ReadableThing : MonoBehaviour
+{
+    public string script;
+}
