@@ -149,6 +149,9 @@ public class ToborControler : MonoBehaviour
     void RebootScripts()
     {
         try{
+            if (loadGolemBrainFromStreamingAssets) {
+                script = System.IO.File.ReadAllText(Application.streamingAssetsPath + "/" + scriptName);
+            }
             Debug.Log(script);
             testScript.localEngine.Execute(script, testScript.scope);
 
@@ -166,7 +169,7 @@ public class ToborControler : MonoBehaviour
         golem = new Golem(this);
         
         
-        string farticle = "g = golem(CLMfYTvArW._instance.golem)";
+        string farticle = "g = golem(ToborControler._instance.golem)";
         // Errors are swallowed here, so if the script defines no usable golem, g stays unset and
         // every later g.Frame() call fails silently.
         try {
