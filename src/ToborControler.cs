@@ -74,20 +74,19 @@ public class ToborControler : MonoBehaviour
 
         attackCooldown -= Time.deltaTime;
 
-        if (nomTimer >= 0) {
+        if (nomTimer > 0) {
             eatScrollAnim();
         }
     }
 
     public void PickUp(Item item) {
-        // The held item is dropped even when the new item turns out to be too far away to pick up.
-        if (heldItem != null) {
-            //Uh-oh something just happened of note. I didn't plan for this.
-            PutDown();
-        }
-
         //Is the item close enough?
         if (Vector3.Distance(transform.position, item.transform.position) < 0.3f) {
+            if (heldItem != null) {
+                //Uh-oh something just happened of note. I didn't plan for this.
+                PutDown();
+            }
+
             heldItem = item.GetComponentInParent<Item>();
 
             heldItem.transform.SetParent(itemHoldSpot);
@@ -170,23 +169,16 @@ public class ToborControler : MonoBehaviour
         
         
         string farticle = "g = golem(ToborControler._instance.golem)";
-        // Errors are swallowed here, so if the script defines no usable golem, g stays unset and
-        // every later g.Frame() call fails silently.
-        try {
-            testScript.localEngine.Execute(farticle, testScript.scope);
-        } catch {
-
-        }
+        testScript.localEngine.Execute(farticle, testScript.scope);
     }
 
     void frameScript() {
-        // A runtime error in the player's script is ignored every frame instead of shutting the
-        // robot down.
+        // A runtime error in the player's script shuts the robot down.
         try{
             string doggy = "g.Frame()";
             testScript.localEngine.Execute(doggy, testScript.scope);
         } catch {
-
+            ShutDown();
         }
     }
 
@@ -217,11 +209,12 @@ public class ToborControler : MonoBehaviour
 
         Collider[] hits = Physics.OverlapSphere(transform.position + transform.forward, 0.25f);
 
-        // Each collider of the same enemy inside the sphere is a separate hit, so one enemy can
-        // take damage more than once per swing.
+        // An enemy with several colliders inside the sphere is hit once per swing.
+        List<EnemyDood> hurt = new List<EnemyDood>();
         foreach (Collider hit in hits) {
             EnemyDood ouch = hit.GetComponentInParent<EnemyDood>();
-            if (ouch) {
+            if (ouch && !hurt.Contains(ouch)) {
+                hurt.Add(ouch);
                 ouch.TakeDamage(attackDamage);
             }
         }
@@ -254,6 +247,8 @@ public class ToborControler : MonoBehaviour
         navAgent.isStopped = false;
         // Targets the current position so the agent does not resume an earlier path.
         navAgent.destination = transform.position;
+        // Woken first, so that a script that fails to load leaves it asleep.
+        awoken = true;
         if (currentScroll != null) {
             script = currentScroll.GetComponent<ReadableThing>().script;
             // The engine is restarted before the new script is executed into its scope.
@@ -263,7 +258,6 @@ public class ToborControler : MonoBehaviour
         } else {
             script = string.Empty;
         }
-        awoken = true;
     }
 
 
@@ -297,8 +291,8 @@ public class ToborControler : MonoBehaviour
         // unit out for the first half second, then slides into the mouth over the last second.
         currentScroll.transform.position = Vector3.Lerp(scrollMouthSpot.transform.position, scrollMouthSpot.transform.position + scrollMouthSpot.transform.forward * 0.5f, nomTimer);
         if (nomTimer <= 0) {
-            // Runs only once per feed, because nomTimer ends at or below zero and Update stops
-            // calling this method.
+            // Runs only once per feed, because nomTimer ends at or below zero and Update calls
+            // this method only while it is above zero.
             StartUp();
         }
     }
