@@ -38,10 +38,9 @@ public class Object
 
     public static void Destroy(Object o)
     {
-        foreach (var c in (o as GameObject)?.GetComponentsInChildren<Component>() ?? new Component[0]) {
+        foreach (var c in ((GameObject)o).GetComponentsInChildren<Component>()) {
             c.destroyed = c.gameObject.destroyed = true;
         }
-        o.destroyed = true;
     }
 
     public static T[] FindObjectsOfType<T>() where T : Object
