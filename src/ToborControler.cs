@@ -168,15 +168,13 @@ public class ToborControler : MonoBehaviour
         golem = new Golem(this);
         
         
-        string farticle = "g = golem(ToborControler._instance.golem)";
-        testScript.localEngine.Execute(farticle, testScript.scope);
+        testScript.localEngine.Execute("g = golem(ToborControler._instance.golem)", testScript.scope);
     }
 
     void frameScript() {
         // A runtime error in the player's script shuts the robot down.
         try{
-            string doggy = "g.Frame()";
-            testScript.localEngine.Execute(doggy, testScript.scope);
+            testScript.localEngine.Execute("g.Frame()", testScript.scope);
         } catch {
             ShutDown();
         }
