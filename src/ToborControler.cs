@@ -278,7 +278,7 @@ public class ToborControler : MonoBehaviour
     }
 
     /// <summary>
-    /// A negative value means no feeding animation is running.
+    /// A value at or below zero means no feeding animation is running.
     /// </summary>
     float nomTimer = -1.0f;
 
